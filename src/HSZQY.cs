@@ -46,8 +46,8 @@ namespace CalbeRo.Interface
             {
                 DBResult dr = new DBResult();
                 string strErrorMessage = "";
-                if (uid == "") return new DBResult(false, "【uid 用户名】不能为空");
-                CommonDataContext cdc = new CommonDataContext();
+                if (string.IsNullOrEmpty(uid)) return new DBResult(false, "【uid 用户名】不能为空");
+                using CommonDataContext cdc = new CommonDataContext();
 
                 foreach (HSZQY_mdata head in mdata)
                 {
@@ -141,7 +141,7 @@ namespace CalbeRo.Interface
 
             private bool 业务已存在(op_other_md opother)
             {
-                List<CalbeRo.Common.DB.op_other_md> list = cdc_b.op_other.Where(x => x.BSNO == opother.BSNO).ToList<op_other_md>();
+                List<CalbeRo.Common.DB.op_other_md> list = cdc_b.op_other.Where(x => x.BSSOURCE == opother.BSSOURCE).ToList<op_other_md>();
                 if (list == null || list.Count == 0)
                     return false;
                 else
@@ -204,7 +204,7 @@ namespace CalbeRo.Interface
                 {
                     foreach (HSZQY_feedata fee in head.feedata)
                     {
-                        op_other_md opother = 业务表List.First(x => x.BSSOURCE == head.GID);
+                        op_other_md opother = 业务表List.FirstOrDefault(x => x.BSSOURCE == head.GID) ?? cdc_b.op_other.First(x => x.BSSOURCE == head.GID);
                         ch_fee_md chfee = getchfee(fee, opother.BSNO);
                         if (!费用已存在(chfee))
                         {
@@ -231,7 +231,7 @@ namespace CalbeRo.Interface
                     业务表List.Clear();
                 if (业务表List.Count > 0 || 费用表.Count > 0)
                 {
-                    CommonDataContext cdc = new CommonDataContext();
+                    using CommonDataContext cdc = new CommonDataContext();
                     if (业务表List.Count > 0) cdc.op_other.AddRange(业务表List);
                     if (费用表.Count > 0) cdc.ch_fee.AddRange(费用表);
                     cdc.SaveChanges();

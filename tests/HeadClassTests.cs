@@ -74,6 +74,14 @@ namespace CalbeRo.Interface.Tests
             Assert.False(again.Success);
             Assert.Equal("没有需要保存的信息", again.Message);
             Assert.Equal(5, Rows());
+
+            // 同一来源再加一条费用：费用挂到已有业务上，不另建业务
+            var more = HeadClass.PostInterface("wmsfee_1", new List<string> { "BS005" },
+                Json("wms", Head("H1", "上海华东贸易有限公司", Fee("F1", "仓储费"), Fee("F2", "搬运费"), Fee("F4", "仓储费"))));
+
+            Assert.Equal("添加成功！记录了0条业务，1条费用", more.Message);
+            using (var cdc = new CommonDataContext())
+                Assert.Equal(cdc.op_other.Single(x => x.BSSOURCE == "H1").BSNO, cdc.ch_fee.Single(x => x.GID == "F4").BSNO);
         }
 
         [Fact]
