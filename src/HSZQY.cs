@@ -18,12 +18,11 @@ namespace CalbeRo.Interface
             DBResult dr = new DBResult(false);
             try
             {
-                HSZQY_FEEInfo Info = JsonConvert.DeserializeObject<HSZQY_FEEInfo>(strJson.ToString());
+                HSZQY_FEEInfo Info = JsonConvert.DeserializeObject<HSZQY_FEEInfo>(strJson);
                 DBResult dr_Info = Info.InfoRight();
                 if (!dr_Info.Success)
                     return dr_Info;
-                DBResult dr_save = Info.DoSave(BSNO);
-                return dr_save;
+                return Info.DoSave(BSNO);
             }
             catch (Exception ee)
             {
