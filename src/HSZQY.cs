@@ -73,7 +73,7 @@ namespace CalbeRo.Interface
             private op_other_md getOPOTHER(HSZQY_mdata head)
             {
                 op_other_md m = new op_other_md();
-                m.BSNO = System.Guid.NewGuid().ToString();
+                m.BSNO = Guid.NewGuid().ToString();
                 m.BSSOURCE = head.GID;
                 m.OPLB = "op_other";
                 m.OPLBNAME = head.OPLBNAME;
@@ -108,11 +108,11 @@ namespace CalbeRo.Interface
                 }
                 return rt;
             }
-            private CalbeRo.Common.DB.CommonDataContext cdc_b = new CalbeRo.Common.DB.CommonDataContext();
+            private CommonDataContext cdc_b = new CommonDataContext();
             private string GetCustomerName(string sendname)
             {
                 string Rt = "";
-                List<info_client_md> list = cdc_b.info_client.Where(x => x.SHORTNAME == sendname || x.DESCRIPTION == sendname).ToList<info_client_md>();
+                List<info_client_md> list = cdc_b.info_client.Where(x => x.SHORTNAME == sendname || x.DESCRIPTION == sendname).ToList();
                 if (list == null || list.Count == 0)
                 {
                     Rt = "";
@@ -126,7 +126,7 @@ namespace CalbeRo.Interface
             private string GetCorpId(string codename)
             {
                 string Rt = "";
-                List<company_md> list = cdc_b.company.Where(x => x.CODENAME == codename).ToList<company_md>();
+                List<company_md> list = cdc_b.company.Where(x => x.CODENAME == codename).ToList();
                 if (list == null || list.Count == 0)
                 {
                     Rt = "";
@@ -140,7 +140,7 @@ namespace CalbeRo.Interface
 
             private bool 业务已存在(op_other_md opother)
             {
-                List<CalbeRo.Common.DB.op_other_md> list = cdc_b.op_other.Where(x => x.BSSOURCE == opother.BSSOURCE).ToList<op_other_md>();
+                List<op_other_md> list = cdc_b.op_other.Where(x => x.BSSOURCE == opother.BSSOURCE).ToList();
                 if (list == null || list.Count == 0)
                     return false;
                 else
@@ -149,7 +149,7 @@ namespace CalbeRo.Interface
 
             private bool 费用已存在(ch_fee_md chfee)
             {
-                List<CalbeRo.Common.DB.ch_fee_md> list = cdc_b.ch_fee.Where(x => x.GID == chfee.GID).ToList<ch_fee_md>();
+                List<ch_fee_md> list = cdc_b.ch_fee.Where(x => x.GID == chfee.GID).ToList();
                 if (list == null || list.Count == 0)
                     return false;
                 else
@@ -171,7 +171,7 @@ namespace CalbeRo.Interface
                 cf.CUSTOMERNAME = GetCustomerName(feedata.CUSTOMERNAME);
                 if (cf.CUSTOMERNAME == "")
                     cf.REMARK = "未识别客户[" + feedata.CUSTOMERNAME + "]";
-                List<CalbeRo.Common.DB.code_fee_md> list = cdc_b.code_fee.Where(x => x.NAME == feedata.FEENAME).ToList<code_fee_md>();
+                List<code_fee_md> list = cdc_b.code_fee.Where(x => x.NAME == feedata.FEENAME).ToList();
                 if (list == null || list.Count == 0)
                 {
                     cf.FEENAME = "";
@@ -225,7 +225,7 @@ namespace CalbeRo.Interface
                 }
                 List<ch_fee_md> 费用表 = getFeeList(业务表List);
                 if (费用表 != null && 费用表.Count > 0)
-                    业务表List = 业务表List.Where(x => 费用表.Select(s => s.BSNO).Contains(x.BSNO)).ToList<op_other_md>();
+                    业务表List = 业务表List.Where(x => 费用表.Select(s => s.BSNO).Contains(x.BSNO)).ToList();
                 else
                     业务表List.Clear();
                 if (业务表List.Count > 0 || 费用表.Count > 0)
