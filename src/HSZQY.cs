@@ -201,9 +201,9 @@ namespace CalbeRo.Interface
                 List<ch_fee_md> rt = new List<ch_fee_md>();
                 foreach (HSZQY_mdata head in mdata)
                 {
+                    op_other_md opother = 业务表List.FirstOrDefault(x => x.BSSOURCE == head.GID) ?? cdc_b.op_other.First(x => x.BSSOURCE == head.GID);
                     foreach (HSZQY_feedata fee in head.feedata)
                     {
-                        op_other_md opother = 业务表List.FirstOrDefault(x => x.BSSOURCE == head.GID) ?? cdc_b.op_other.First(x => x.BSSOURCE == head.GID);
                         ch_fee_md chfee = getchfee(fee, opother.BSNO);
                         if (!费用已存在(chfee))
                         {
